@@ -10,6 +10,198 @@ namespace TERMETH
 {
     public partial class Form1 : Form
     {
+        byte[] ethtx9 = new byte[9];
+        byte[] ethtx36 = new byte[36];
+        byte[] ethtx511 = new byte[511];
+        byte[] bytes = new byte[516];
+        byte[] data;
+        byte[] readergrp1 = new byte[485], readergrp2 = new byte[485], readergrp3 = new byte[485];
+        byte[] readergrp4 = new byte[485], readergrp5 = new byte[485], readergrp6 = new byte[485];
+        byte[] readergrp7 = new byte[485], readergrp8 = new byte[485], readergrp9 = new byte[485];
+        ulong datau;
+        byte datasayisi, chksum, datasum;
+        int nbag, aynit, tusaktif, onl, turb, transferhata, tools, path;
+        int dgw1e, dgw2e, dgw3e, dgw3c, dgw3r;
+        int terminalid;
+        string tps, tpse, tpsonl, directorym, conString, sifrekir, broadcastip;
+        TcpClient[] tcpClient = new TcpClient[100];
+
+        public Form1()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Reads Pth.ini (database file, discovery address) and path.txt (folders and options)
+        /// from the program's folder, and opens the UDP client that discovery sends with.
+        /// </summary>
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            directorym = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string[] pth = File.ReadAllLines(directorym + "Pth.ini");
+            string db = pth[0].Trim();
+            conString = "Data Source=" + (Path.IsPathRooted(db) ? db : directorym + db);
+            broadcastip = pth.Length > 1 && pth[1].Trim() != "" ? pth[1].Trim() : "255.255.255.255";
+
+            if (File.Exists(directorym + "path.txt"))
+            {
+                string[] lines = File.ReadAllLines(directorym + "path.txt");
+                if (lines.Length > 0) textBox85.Text = lines[0];
+                if (lines.Length > 1) textBox86.Text = lines[1];
+                if (lines.Length > 2) textBox152.Text = lines[2];
+                if (lines.Length > 3) checkBox33.Checked = lines[3] == "1";
+                if (lines.Length > 4) textBox101.Text = lines[4];
+            }
+
+            GlobalUDP.UDPClient = new UdpClient(0);
+            GlobalUDP.UDPClient.EnableBroadcast = true;
+            UdpState state = new UdpState();
+            state.EP = new IPEndPoint(IPAddress.Any, 0);
+            state.UDPClient = GlobalUDP.UDPClient;
+            GlobalUDP.UDPClient.BeginReceive(DiscoveryReceived, state);
+        }
+
+        /// <summary>
+        /// Takes one discovery answer (the terminal ID in ASCII digits) and receives again.
+        /// </summary>
+        private void DiscoveryReceived(IAsyncResult ar)
+        {
+            UdpState state = (UdpState)ar.AsyncState;
+            byte[] answer;
+            try
+            {
+                answer = state.UDPClient.EndReceive(ar, ref state.EP);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            ListViewItem device = new ListViewItem(new string[] { state.EP.Address.ToString(), Encoding.ASCII.GetString(answer) });
+            BeginInvoke(new AddTolstDiscoveredDevices(AddDiscoveredDevice), device);
+            state.UDPClient.BeginReceive(DiscoveryReceived, state);
+        }
+
+        private void AddDiscoveredDevice(object o)
+        {
+            ListViewItem device = (ListViewItem)o;
+            listView1.Items.Add(device);
+            dataGridView1.Rows.Add(device.SubItems[0].Text, device.SubItems[1].Text);
+        }
+
+        /// <summary>
+        /// Counts the discovery time on the progress bar, then reports how many terminals
+        /// answered.
+        /// </summary>
+        private void timer4_Tick(object sender, EventArgs e)
+        {
+            if (toolStripProgressBar1.Value < toolStripProgressBar1.Maximum)
+            {
+                toolStripProgressBar1.Value += 1;
+                return;
+            }
+            timer4.Enabled = false;
+            toolStripProgressBar1.Value = 0;
+            toolStripStatusLabel1.Text = listView1.Items.Count + " terminal bulundu ...";
+            timer1.Enabled = true;
+            toolStripStatusLabel1.Visible = true;
+            tools = 0;
+        }
+
+        /// <summary>
+        /// Picks the clicked terminal for the single-terminal commands: nbag, tps and terminalid
+        /// come from the row, and tcpClient[nbag] is connected unless it already is to tps.
+        /// </summary>
+        private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.RowIndex >= dataGridView1.RowCount - 1)
+                return;
+            nbag = e.RowIndex;
+            tps = Convert.ToString(dataGridView1[0, nbag].Value);
+            terminalid = Convert.ToInt16(dataGridView1[1, nbag].Value);
+            if (tpse != tps || tcpClient[nbag] == null || !tcpClient[nbag].Connected)
+            {
+                if (tcpClient[nbag] != null)
+                    tcpClient[nbag].Close();
+                tpse = "1.1.1.1";
+                tcpClient[nbag] = new TcpClient();
+                try
+                {
+                    tcpClient[nbag].Connect(tps, 9747);
+                    tcpClient[nbag].ReceiveBufferSize = 516;
+                    tpse = tps;
+                }
+                catch
+                {
+                    MessageBox.Show("TERMİNAL IP " + tps + " mesaj gönderilemiyor.  Network bağlantınızı ve diğer kullanıcıların bu IP 'ye bağlı olup olmadıklarını kontrol ediniz. ", "Bağlantı hatası", MessageBoxButtons.OK);
+                    return;
+                }
+            }
+            reader_oku();
+        }
+
+        /// <summary>
+        /// Sends a frame on tcpClient[nbag] (1 = ethtx9, 2 = ethtx36, 7 = ethtx511) and reads the
+        /// answer into bytes[] until the terminal stops sending. No answer leaves bytes[0] = 0.
+        /// </summary>
+        private void no(int n)
+        {
+            byte[] frame = n == 1 ? ethtx9 : (n == 2 ? ethtx36 : ethtx511);
+            Array.Clear(bytes, 0, bytes.Length);
+            try
+            {
+                NetworkStream stream = tcpClient[nbag].GetStream();
+                stream.ReadTimeout = 3000;
+                stream.Write(frame, 0, frame.Length);
+                int got = stream.Read(bytes, 0, bytes.Length);
+                while (got > 0 && got < bytes.Length && tcpClient[nbag].Client.Poll(100000, SelectMode.SelectRead))
+                {
+                    int more = stream.Read(bytes, got, bytes.Length - got);
+                    if (more == 0)
+                        break;
+                    got += more;
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// Lists every terminal row of dataGridView1 in dataGridView7, ticked for download.
+        /// </summary>
+        private void ip_oku()
+        {
+            dataGridView7.Rows.Clear();
+            for (int i = 0; i < dataGridView1.RowCount - 1; i++)
+            {
+                dataGridView7.Rows.Add(true, dataGridView1[0, i].Value, dataGridView1[1, i].Value);
+            }
+        }
+
+        private void olumlu1()
+        {
+            toolStripStatusLabel1.Text = "Kart kaydedildi ...";
+            timer1.Enabled = true;
+            toolStripStatusLabel1.Visible = true;
+            tools = 0;
+        }
+
+        private void olumlu5()
+        {
+            toolStripStatusLabel1.Text = "Okuyucu kaydedildi ...";
+            timer1.Enabled = true;
+            toolStripStatusLabel1.Visible = true;
+            tools = 0;
+        }
+
+        private void olumsuz5()
+        {
+            toolStripStatusLabel1.Text = "Okuyucu kaydedilemedi ...";
+            timer1.Enabled = true;
+            toolStripStatusLabel1.Visible = true;
+            tools = 0;
+        }
+
         /// <summary>
         /// Drives the download from one terminal per tick, and is stopped on entry so a slow pass
         /// cannot re-enter. aynit == 1 means the terminal still has blocks to send, so setup and
@@ -1160,7 +1352,7 @@ namespace TERMETH
             {
                 listView1.Items.Clear();
                 byte[] query = System.Text.Encoding.ASCII.GetBytes("Discovery: Who is out there?");
-                GlobalUDP.UDPClient.Send(query, query.Length, new IPEndPoint(IPAddress.Parse("255.255.255.255"), 30407));
+                GlobalUDP.UDPClient.Send(query, query.Length, new IPEndPoint(IPAddress.Parse(broadcastip), 30407));
                 timer4.Enabled = true;
             }
 
@@ -1172,5 +1364,13 @@ namespace TERMETH
             }
 
         }
+    }
+
+    /// <summary>
+    /// Holds the UdpClient that discovery sends with and receives the answers on.
+    /// </summary>
+    static class GlobalUDP
+    {
+        public static UdpClient UDPClient;
     }
 }
