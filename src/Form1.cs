@@ -905,14 +905,14 @@ namespace TERMETH
                                 string satir = gstr3.ReadLine();
                                 homel = System.Convert.ToString(satir);
                                 homel = homel.Substring(3, 7);
-                                // When the month changes partway through, numbering starts again
-                                // at 0 even if that month's file already has lines. Only the first
-                                // month continues from its existing line count.
+                                // When the month changes partway through, numbering continues
+                                // from that month's file's existing line count, as for the first
+                                // month.
                                 if (homel != sst)
                                 {
                                     sst = homel;
                                     datafilename = mypath2 + homel + ".txt";
-                                    linenum = 0;
+                                    linenum = System.IO.File.Exists(datafilename) ? System.IO.File.ReadAllLines(datafilename).Length : 0;
                                 }
 
                                 linenum++;
@@ -991,9 +991,8 @@ namespace TERMETH
 
             if (tusaktif == 0)
             {
-                // This checks gecici.txt relative to the current directory, while timer7 writes it
-                // under directorym. The two only match when directorym is the working directory.
-                if (System.IO.File.Exists("gecici.txt"))
+                // gecici.txt is looked for under directorym, where timer7 writes it.
+                if (System.IO.File.Exists(directorym + "gecici.txt"))
                 {
                     toolStripStatusLabel1.Text = "Son bilgi kaydetme işlemi yarım kalmış (gecici.txt) ...";
                     timer1.Enabled = true;
@@ -1198,7 +1197,7 @@ namespace TERMETH
             }
             file.Close();
             file2.Close();
-            System.IO.File.Delete("gecici.txt");
+            System.IO.File.Delete(directorym + "gecici.txt");
 
             toolStripStatusLabel1.Text = "DATALAR kaydedildi TERMİNALİN hafızası silindi...";
             toolStripProgressBar1.Value = 0;
