@@ -18,10 +18,13 @@ namespace TERMETH.Tests
             return h;
         }
 
-        static void Download(Harness h)
+        /// <summary>Shows the records tab (which lists the terminals there), then downloads.</summary>
+        static void Download(Harness h, Action beforeClick = null)
         {
             h.Get<TabControl>("tabControl1").SelectedIndex = 1;
             h.Pump(() => true);
+            if (beforeClick != null)
+                beforeClick();
             h.Click("button47");
             h.Pump(() => !h.Get<System.Windows.Forms.Timer>("timer7").Enabled && h.Get<int>("tusaktif") == 0);
         }
@@ -135,11 +138,7 @@ namespace TERMETH.Tests
                 Assert.False(h.Get<System.Windows.Forms.Timer>("timer7").Enabled);
                 File.Delete(Path.Combine(Harness.ProgramDir, "gecici.txt"));
 
-                h.Get<TabControl>("tabControl1").SelectedIndex = 1;
-                h.Pump(() => true);
-                h.Get<DataGridView>("dataGridView7")[0, 1].Value = false;
-                h.Click("button47");
-                h.Pump(() => !h.Get<System.Windows.Forms.Timer>("timer7").Enabled && h.Get<int>("tusaktif") == 0);
+                Download(h, () => h.Get<DataGridView>("dataGridView7")[0, 1].Value = false);
 
                 lock (ticked) Assert.Equal(new byte[] { 7 }, ticked);
                 Assert.False(File.Exists(Path.Combine(Harness.ProgramDir, "gecici.txt")));

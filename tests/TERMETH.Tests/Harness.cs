@@ -105,11 +105,6 @@ namespace TERMETH.Tests
             return (T)typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
         }
 
-        public void Set(string field, object value)
-        {
-            typeof(Form1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, value);
-        }
-
         public void Call(string method, params object[] args)
         {
             typeof(Form1).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, args);
