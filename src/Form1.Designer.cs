@@ -128,6 +128,7 @@ namespace TERMETH
             this.tabPage1.Controls.Add(this.textBox143);
             this.tabPage1.Controls.Add(this.button51);
             this.tabPage1.Controls.Add(this.button53);
+            this.tabPage1.Controls.Add(this.button48);
             this.tabPage1.Name = "tabPage1";
             this.tabPage1.Text = "Terminaller";
             this.dataGridView1.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
@@ -171,12 +172,16 @@ namespace TERMETH
             this.button53.Size = new System.Drawing.Size(200, 28);
             this.button53.Text = "Okuyucu dizini yükle";
             this.button53.Click += new System.EventHandler(this.timer11_Tick);
+            this.button48.Location = new System.Drawing.Point(600, 200);
+            this.button48.Name = "button48";
+            this.button48.Size = new System.Drawing.Size(200, 28);
+            this.button48.Text = "Sil ve kaydet";
+            this.button48.Click += new System.EventHandler(this.timer8_Tick);
             //
             // tabPage2: records
             //
             this.tabPage2.Controls.Add(this.dataGridView7);
             this.tabPage2.Controls.Add(this.button47);
-            this.tabPage2.Controls.Add(this.button48);
             this.tabPage2.Controls.Add(this.listBox1);
             this.tabPage2.Controls.Add(this.listBox2);
             this.tabPage2.Controls.Add(this.listBox4);
@@ -205,11 +210,6 @@ namespace TERMETH
             this.button47.Size = new System.Drawing.Size(145, 28);
             this.button47.Text = "Dataları indir";
             this.button47.Click += new System.EventHandler(this.button47_Click);
-            this.button48.Location = new System.Drawing.Point(163, 216);
-            this.button48.Name = "button48";
-            this.button48.Size = new System.Drawing.Size(145, 28);
-            this.button48.Text = "Sil ve kaydet";
-            this.button48.Click += new System.EventHandler(this.timer8_Tick);
             this.label85.Location = new System.Drawing.Point(8, 256);
             this.label85.Size = new System.Drawing.Size(140, 20);
             this.label85.Text = "datalar.txt klasörü";

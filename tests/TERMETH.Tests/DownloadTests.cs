@@ -21,8 +21,7 @@ namespace TERMETH.Tests
         /// <summary>Shows the records tab (which lists the terminals there), then downloads.</summary>
         static void Download(Harness h, Action beforeClick = null)
         {
-            h.Get<TabControl>("tabControl1").SelectedIndex = 1;
-            h.Pump(() => true);
+            h.ShowPageOf("button47");
             if (beforeClick != null)
                 beforeClick();
             h.Click("button47");
@@ -165,12 +164,14 @@ namespace TERMETH.Tests
                 list.Items.Add("01-02-2024  09:00  0001234567890  01  01");
 
                 h.PickRow(0);
+                h.ShowPageOf("button48");
                 h.Click("button48");
                 Assert.Equal("Silme işleminde hata oluştu 'gecici.txt' kontrol edin ...", h.Status);
                 Assert.False(Directory.Exists(Path.Combine(h.Dir, "data")));
                 Assert.Single(File.ReadAllLines(terminal.RecordsFile));
 
                 h.PickRow(1);
+                h.ShowPageOf("button48");
                 h.Click("button48");
                 Assert.Equal("DATALAR kaydedildi TERMİNALİN hafızası silindi...", h.Status);
                 Assert.Empty(File.ReadAllLines(terminal.RecordsFile));

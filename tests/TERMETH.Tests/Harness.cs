@@ -121,10 +121,18 @@ namespace TERMETH.Tests
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Get<Control>(control), new object[] { EventArgs.Empty });
         }
 
-        /// <summary>Picks a terminal row the way a click on it does.</summary>
+        /// <summary>Clicks a row of dataGridView1 as a user does, on the tab page that holds it.</summary>
         public void PickRow(int row)
         {
+            ShowPageOf("dataGridView1");
             Call("dataGridView1_CellClick", Get<DataGridView>("dataGridView1"), new DataGridViewCellEventArgs(0, row));
+        }
+
+        /// <summary>Selects the tab page that holds the named control, as a user does before using it.</summary>
+        public void ShowPageOf(string name)
+        {
+            Get<TabControl>("tabControl1").SelectedTab = (TabPage)Get<Control>(name).Parent;
+            Pump(() => true);
         }
 
         public void AddTerminalRow(string ip, int id)
