@@ -212,19 +212,25 @@ namespace TERMETH.Stubs
                     }
                     if (frame[1] == 2)
                     {
-                        Print("10,2: readers listed: " + string.Join(" ", Enumerable.Range(0, 16).Where(n => Readers[n * 10] != 0).Select(n => Readers[n * 10])));
+                        Print("10,2: readers listed: " + ReaderIds());
                         return ok.Concat(Readers).ToArray();
                     }
                     if (frame[1] == 1)
                     {
                         Array.Copy(frame, 2, Readers, 0, 160);
-                        Print("10,1: readers kept: " + string.Join(" ", Enumerable.Range(0, 16).Where(n => Readers[n * 10] != 0).Select(n => Readers[n * 10])));
+                        Print("10,1: readers kept: " + ReaderIds());
                         return ok;
                     }
                     break;
             }
             Print(string.Format("frame {0:X2},{1} not known, answered 0", frame[0], frame[1]));
             return new[] { (byte)'0' };
+        }
+
+        /// <summary>The IDs of the reader slots in use, as the terminal prints them.</summary>
+        private string ReaderIds()
+        {
+            return string.Join(" ", Enumerable.Range(0, 16).Where(n => Readers[n * 10] != 0).Select(n => Readers[n * 10]));
         }
 
         private List<byte[]> ReadRecords()
