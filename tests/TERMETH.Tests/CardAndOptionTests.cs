@@ -56,15 +56,12 @@ namespace TERMETH.Tests
                 h.Get<CheckBox>("checkBox33").Checked = true;
                 h.Get<TextBox>("textBox101").Text = "not";
                 typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(h.Get<TextBox>("textBox101"), new object[] { new KeyEventArgs(Keys.T) });
-                Assert.Equal(new[] { h.Dir + "/data/", h.Dir + "/months/", "13", "1", "not" }, File.ReadAllLines(pathTxt));
+                string[] options = { h.Dir + "/data/", h.Dir + "/months/", "13", "1", "not" };
+                Assert.Equal(options, File.ReadAllLines(pathTxt));
                 h.Form.Dispose();
 
                 h.Open();
-                Assert.Equal(h.Dir + "/data/", h.Get<TextBox>("textBox85").Text);
-                Assert.Equal(h.Dir + "/months/", h.Get<TextBox>("textBox86").Text);
-                Assert.Equal("13", h.Get<TextBox>("textBox152").Text);
-                Assert.True(h.Get<CheckBox>("checkBox33").Checked);
-                Assert.Equal("not", h.Get<TextBox>("textBox101").Text);
+                Assert.Equal(options, h.Options());
             }
         }
     }

@@ -63,23 +63,29 @@ namespace TERMETH.Tests
             return terminal;
         }
 
-        public Form1 Open()
+        public void Open()
         {
             Form = new Form1();
             Form.Show();
             Pump(() => true);
-            return Form;
         }
 
-        public void Sql(string sql, params object[] values)
+        /// <summary>Starts a terminal at 127.0.0.host, opens the window and picks that terminal as its only row.</summary>
+        public Terminal OpenAndPick(int host, int id, int[] readers)
+        {
+            Terminal terminal = Terminal(host, id, readers);
+            Open();
+            AddTerminalRow("127.0.0." + host, id);
+            PickRow(0);
+            return terminal;
+        }
+
+        public void Sql(string sql)
         {
             using (SqlCeConnection connection = new SqlCeConnection("Data Source=" + Db))
             {
                 connection.Open();
-                SqlCeCommand command = new SqlCeCommand(sql, connection);
-                for (int i = 0; i < values.Length; i++)
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                command.ExecuteNonQuery();
+                new SqlCeCommand(sql, connection).ExecuteNonQuery();
             }
         }
 
@@ -108,6 +114,13 @@ namespace TERMETH.Tests
         public void Call(string method, params object[] args)
         {
             typeof(Form1).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, args);
+        }
+
+        /// <summary>The records tab's folders and options, in path.txt's order.</summary>
+        public string[] Options()
+        {
+            return new[] { Get<TextBox>("textBox85").Text, Get<TextBox>("textBox86").Text, Get<TextBox>("textBox152").Text,
+                Get<CheckBox>("checkBox33").Checked ? "1" : "0", Get<TextBox>("textBox101").Text };
         }
 
         public string Status

@@ -11,12 +11,9 @@ namespace TERMETH.Tests
         static Harness WithReaders(int[] readers, out TERMETH.Stubs.Terminal terminal)
         {
             Harness h = new Harness();
-            terminal = h.Terminal(2, 1, readers);
             h.Sql("INSERT INTO reader(" + Columns + ") VALUES (1, 0, 'Terminal', '0', 5, 3, 0, 0, 2, 1, 1, 1)");
             h.Sql("INSERT INTO reader(" + Columns + ") VALUES (1, 1, 'Kapı', 'GIRIS', 5, 3, 1, 0, 2, 1, 1, 1)");
-            h.Open();
-            h.AddTerminalRow("127.0.0.2", 1);
-            h.PickRow(0);
+            terminal = h.OpenAndPick(2, 1, readers);
             return h;
         }
 

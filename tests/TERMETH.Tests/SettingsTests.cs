@@ -11,10 +11,7 @@ namespace TERMETH.Tests
         {
             using (Harness h = new Harness())
             {
-                var terminal = h.Terminal(2, 1, new int[0]);
-                h.Open();
-                h.AddTerminalRow("127.0.0.2", 1);
-                h.PickRow(0);
+                var terminal = h.OpenAndPick(2, 1, new int[0]);
 
                 h.Get<TextBox>("textBox2").Text = "20241307";
                 h.Click("button8");
@@ -29,10 +26,7 @@ namespace TERMETH.Tests
         {
             using (Harness h = new Harness())
             {
-                var terminal = h.Terminal(2, 1, new int[0]);
-                h.Open();
-                h.AddTerminalRow("127.0.0.2", 1);
-                h.PickRow(0);
+                var terminal = h.OpenAndPick(2, 1, new int[0]);
 
                 h.Click("checkBox24");
                 Assert.Equal(1, terminal.RelayFunction);
