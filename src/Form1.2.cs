@@ -100,8 +100,8 @@ namespace TERMETH
         /// </summary>
         private void checkBox23_Click(object sender, EventArgs e)
         {
-            // tusaktif blocks re-entry while a command is in progress. It is cleared on every exit
-            // path, including when the guard skipped the work.
+            // tusaktif blocks re-entry while a command is in progress. It is cleared only by the
+            // run that set it, so a click while a download holds it leaves it set.
             if (tusaktif != 1)
             {
                 tusaktif = 1;
@@ -136,8 +136,8 @@ namespace TERMETH
                     toolStripStatusLabel1.Visible = true;
                     tools = 0;
                 }
+                tusaktif = 0;
             }
-            tusaktif = 0;
         }
 
    /// <summary>
@@ -671,8 +671,8 @@ namespace TERMETH
                     toolStripStatusLabel1.Visible = true;
                     tools = 0;
                 }
+                tusaktif = 0;
             }
-            tusaktif = 0;
         }
 
         /// <summary>
@@ -748,8 +748,8 @@ namespace TERMETH
                     toolStripStatusLabel1.Visible = true;
                     tools = 0;
                 }
+                tusaktif = 0;
             }
-            tusaktif = 0;
         }
 
         private void button52_Click(object sender, EventArgs e)
@@ -800,7 +800,10 @@ namespace TERMETH
                 {
         // Reply records are 10 bytes long and start at byte 1. The loop covers 16 records (byte 1
         // to byte 151). A record whose first byte is 0 is an empty slot and is skipped. Grid row 0
-        // is left alone and filled rows start at 1.
+        // is left alone and filled rows start at 1, after the rows of an earlier listing or
+        // database load are removed as in button68_Click.
+        while (dataGridView5.Rows.Count > 2)
+            dataGridView5.Rows.RemoveAt(1);
         int n=1;
                  int i = 0;
                  i = 1;
@@ -808,8 +811,7 @@ namespace TERMETH
                     {
                         if (bytes[i] != 0)
                         {
-                            // A row is added only when the grid is too short, so rows from an
-                            // earlier listing are overwritten in place rather than cleared.
+                            // A row is added for each listed reader, before the new-row line.
                             if (dataGridView5.RowCount < n+2)
                             {
                                 dataGridView5.Rows.Add();
@@ -918,8 +920,8 @@ namespace TERMETH
                 {
                     string gridrolrenk;
                     // A null column 11 throws here. The catch then reads column 11 again and
-                    // treats 0 as "use the reader id". If column 11 is blank or 0, xx is the
-                    // reader id; otherwise it is the column 11 value.
+                    // treats 0 as "use the reader id". If column 11 is blank, 0 or not a number,
+                    // xx is the reader id; otherwise it is the column 11 value.
                     gridrolrenk = dataGridView5[11, i].Value.ToString();
                     if (gridrolrenk == "")
                     {
@@ -940,6 +942,7 @@ namespace TERMETH
             }
                  catch
                 {
+                    xx = Convert.ToInt16(dataGridView5[0, i].Value);
                 }
                 }
 

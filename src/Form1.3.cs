@@ -92,10 +92,9 @@ namespace TERMETH
                     toolStripStatusLabel1.Visible = true;
                     tools = 0;
                 }
+                // Reset by the run that set it, so that the next click can send again.
+                tusaktif = 0;
             }
-            // Reset on every path, including when the scan was already active, so the next click
-            // can send again.
-            tusaktif = 0;
         }
 
         //----------------------------------
@@ -121,36 +120,40 @@ namespace TERMETH
                     dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
                     return;
                 }
-                // Convert.ToInt16 throws on text that is not a number, so only numeric input
-                // reaches the 0 to 15 range test.
-                if (Convert.ToInt16 (dataGridView5.CurrentCell.Value.ToString()) < 0 ||  Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString()) > 15)
+                // Text that is not a number fails the parse and gets the same message as an ID
+                // outside 0 to 15.
+                short id;
+                if (!short.TryParse(dataGridView5.CurrentCell.Value.ToString(), out id) || id < 0 || id > 15)
                 {
                     System.Windows.Forms.MessageBox.Show("Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. ", "Giriş hatası", System.Windows.Forms.MessageBoxButtons.OK);
                     dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
                     return;
                 }
             }
-            // Column 11 holds the new ID for the row. Column 0 is the ID currently stored.
+            // Column 11 holds the new ID for the row. Column 0 is the ID currently stored. A cleared
+            // cell or text that is not a number is taken as -1, which the range test below refuses.
             if (dataGridView5.CurrentCell.ColumnIndex == 11)
             {
-                int jj = Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString());
+                int jj;
+                if (!int.TryParse(Convert.ToString(dataGridView5.CurrentCell.Value), out jj))
+                    jj = -1;
                 // ID 0 is reserved for the terminal row, whose column 0 is 0. A reader row may not
                 // take 0, and the terminal row may not take anything else.
-                if ((Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString()) == 0) && ((Convert.ToInt16(dataGridView5[0, rr1].Value.ToString()) > 0)))
+                if ((jj == 0) && ((Convert.ToInt16(dataGridView5[0, rr1].Value.ToString()) > 0)))
                 {
                     System.Windows.Forms.MessageBox.Show("0(sıfır) ID yalnız terminal için kullanılabilir. ", "Giriş hatası", System.Windows.Forms.MessageBoxButtons.OK);
                     dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
                     dataGridView5.CurrentCell.Value = "";
                     return;
                 }
-                if ((Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString()) > 0) && ((Convert.ToInt16(dataGridView5[0, rr1].Value.ToString()) == 0)))
+                if ((jj > 0) && ((Convert.ToInt16(dataGridView5[0, rr1].Value.ToString()) == 0)))
                 {
                     System.Windows.Forms.MessageBox.Show("Terminal için ID 0(sıfır) kullanılabilir. ", "Giriş hatası", System.Windows.Forms.MessageBoxButtons.OK);
                     dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
                     dataGridView5.CurrentCell.Value = "";
                     return;
                 }
-                if ((Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString()) < 0) || (Convert.ToInt16(dataGridView5.CurrentCell.Value.ToString()) > 15))
+                if ((jj < 0) || (jj > 15))
                 {
                     System.Windows.Forms.MessageBox.Show("Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. ", "Giriş hatası", System.Windows.Forms.MessageBoxButtons.OK);
                     dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
@@ -158,10 +161,11 @@ namespace TERMETH
                     return;
                 }
                 // Checks every row except the new-row placeholder, including this row. Entering
-                // the row's own current ID is therefore rejected as already used.
+                // the row's own current ID is therefore rejected as already used, and so is a new
+                // ID already given to another row.
                 for (k = 0; k < dataGridView5.RowCount - 1; k++)
                 {
-                    if (Convert.ToInt16(dataGridView5[0, k].Value) == jj)
+                    if (Convert.ToInt16(dataGridView5[0, k].Value) == jj || (k != rr1 && Convert.ToString(dataGridView5[11, k].Value) == jj.ToString()))
                     {
                         System.Windows.Forms.MessageBox.Show("Hatalı giriş yaptınız. Kullanılmış ID numarası vermeyiniz!!! ", "Giriş hatası", System.Windows.Forms.MessageBoxButtons.OK);
                         dgw3c = cc1; dgw3r = rr1; dgw3e = 1;
@@ -202,14 +206,16 @@ namespace TERMETH
                             {
                                 baglanti6.Close();
                                 System.Windows.Forms.MessageBox.Show("delete reader " + ox4.NativeError.ToString());
+                                return;
                             }
 
                         }
                         baglanti6.Close();
                     }
-                    // The row is removed from the grid even when the database delete failed and
-                    // only an error was shown.
-                    dataGridView5.Rows.RemoveAt(kont);
+                    // The row leaves the grid only after its record is deleted. The blank new-row
+                    // line has no record and cannot be removed.
+                    if (!dataGridView5.Rows[kont].IsNewRow)
+                        dataGridView5.Rows.RemoveAt(kont);
                 }
             }
         }
@@ -255,8 +261,10 @@ namespace TERMETH
 
                         // When a new ID differs from the stored one, the old record is deleted and
                         // the row is written under the new ID kk. Errors from this delete are
-                        // ignored.
-                        if (Convert.ToInt16(dataGridView5[11, i].Value) > 0 && Convert.ToInt16(dataGridView5[11, i].Value) != Convert.ToInt16(dataGridView5[0, i].Value))
+                        // ignored. An empty column 11, as a refused edit leaves it, is no new ID.
+                        short yeniId;
+                        short.TryParse(Convert.ToString(dataGridView5[11, i].Value), out yeniId);
+                        if (yeniId > 0 && yeniId != Convert.ToInt16(dataGridView5[0, i].Value))
                         {
                             //delete id 
                             using (System.Data.SqlServerCe.SqlCeCommand cmd15 = new System.Data.SqlServerCe.SqlCeCommand("DELETE reader WHERE r_termid = @termid and r_id = @id", baglanti15))
@@ -364,6 +372,7 @@ namespace TERMETH
 
         private void button52_Click_1(object sender, System.EventArgs e)
         {
+            bool eksik = false;
             using (System.Data.SqlServerCe.SqlCeConnection baglanti15 = new System.Data.SqlServerCe.SqlCeConnection(conString))
             {
                 baglanti15.Open();
@@ -373,6 +382,7 @@ namespace TERMETH
                     // are skipped, but rows before it stay inserted.
                     if (dataGridView9[0,k].Value == null)
                     {
+                        eksik = true;
                         baglanti15.Close();
                         System.Windows.Forms.MessageBox.Show("SATIRDA HÜCRE BOŞ GEÇİLEMEZ...");
                         break;
@@ -390,11 +400,16 @@ namespace TERMETH
                         }
                         catch (System.Data.SqlServerCe.SqlCeException ox5)
                         {
-                            // A card that already exists is reported by number. Any other database
-                            // error is ignored silently.
+                            // A card that already exists is reported by number, and any other
+                            // database error by its code.
+                            eksik = true;
                             if (ox5.NativeError == 25016)
                             {
                                 System.Windows.Forms.MessageBox.Show(dataGridView9[0, k].Value + " NOLU KART SİSTEMDE KAYITLI !!!");
+                            }
+                            else
+                            {
+                                System.Windows.Forms.MessageBox.Show("insert " + ox5.NativeError.ToString());
                             }
                         }
                     }
@@ -405,9 +420,9 @@ namespace TERMETH
                 baglanti15.Close();
             }
         
-            // This status text is shown even if the import stopped early or some cards were
-            // rejected.
-            toolStripStatusLabel1.Text = "Yeni kartlar dosyaya eklendi ...";
+            // This status text is shown only when the import ran to the end with every card added.
+            if (!eksik)
+                toolStripStatusLabel1.Text = "Yeni kartlar dosyaya eklendi ...";
 
         }       
 

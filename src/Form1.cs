@@ -240,9 +240,10 @@ namespace TERMETH
                 nbag++;
 
 
-                // RowCount - 1 leaves out the grid's blank new-row line. Once every row has been
-                // visited, the else branch runs the database import.
-                if (nbag < (dataGridView1.RowCount - 1))
+                // The rows are those of the download list, dataGridView7. RowCount - 1 leaves out the
+                // grid's blank new-row line. Once every row has been visited, the else branch runs
+                // the database import.
+                if (nbag < (dataGridView7.RowCount - 1))
                 {
                     // Column 0 is the per-terminal enable checkbox. A terminal that is switched
                     // off is skipped on the next tick, and its connection is closed when turb is
@@ -380,6 +381,7 @@ namespace TERMETH
                                     term_tanim = rdr[1].ToString();
 
                                 }
+                                rdr.Close();
                                 }
 
                                 System.Data.SqlServerCe.SqlCeCommand com2;
@@ -409,6 +411,7 @@ namespace TERMETH
                                     else
                                         saat_ucret = Convert.ToDouble(rdr2[5]);
                                 }
+                                rdr2.Close();
                                 }
 
 
@@ -452,6 +455,8 @@ namespace TERMETH
             // moves on to the next terminal on the next tick.
             while (tcpClient[nbag] == null || !tcpClient[nbag].Connected)
             {
+                if (tcpClient[nbag] != null)
+                    tcpClient[nbag].Close();
                 tcpClient[nbag] = new TcpClient();
 
                 try
@@ -1002,6 +1007,14 @@ namespace TERMETH
                     return;
                 }
 
+                // Both folders name where the files go. An empty one would make Substring throw
+                // below, after the cycle has started, so nothing starts without them.
+                if (textBox85.Text == "" || textBox86.Text == "")
+                {
+                    MessageBox.Show("KLASÖR BOŞ GEÇİLEMEZ...");
+                    return;
+                }
+
                 listBox1.Items.Clear();
                 listBox2.Items.Clear();
                 listBox4.Items.Clear();
@@ -1024,7 +1037,7 @@ namespace TERMETH
                 Application.DoEvents();
 
                 // Adds a trailing backslash, because file names are built by plain concatenation.
-                // An empty text box makes Substring throw here.
+                // Neither box is empty here.
                 if (textBox85.Text.Substring(textBox85.Text.Length - 1, 1) != "\\")
                     textBox85.Text = textBox85.Text + "\\";
                 if (textBox86.Text.Substring(textBox86.Text.Length - 1, 1) != "\\")
@@ -1044,6 +1057,14 @@ namespace TERMETH
             long linestr2;
             long cin = 0;
             string holde;
+
+            // An empty list has nothing to save and no first line to name a monthly file, so the
+            // terminal is not erased.
+            if (listBox1.Items.Count < 1)
+            {
+                toolStripStatusLabel1.Text = "KAYDEDİLECEK bilgi yok ...";
+                return;
+            }
 
             transferhata = 0;
 
@@ -1123,7 +1144,7 @@ namespace TERMETH
 
             int t;
 
-            // listBox1 must not be empty here, otherwise Items[0] throws.
+            // listBox1 is not empty here, so Items[0] exists.
             holde = System.Convert.ToString(listBox1.Items[0]);
             holde = holde.Substring(3, 7);
             string sst = holde;
@@ -1244,9 +1265,10 @@ namespace TERMETH
                 ethtx36[0] = 36;
 
 
-                // The text is padded with spaces so that Substring never runs short. If textBox2
-                // has fewer than 8 digits, a padding space reaches Convert.ToByte and throws.
-                lin = textBox2.Text + "                  ";
+                // Fewer than 8 digits, such as the 7 that textBox2_Click gives, are padded with
+                // leading zeros, so that Substring never runs short and no space reaches
+                // Convert.ToByte.
+                lin = textBox2.Text.PadLeft(8, '0');
 
                 for (r = 0; r < 8; r++)
                 {
@@ -1275,8 +1297,9 @@ namespace TERMETH
                     toolStripStatusLabel1.Visible = true;
                     tools = 0;
                 }
+                // Cleared only here, so that a click while another action is busy leaves its flag set.
+                tusaktif = 0;
             }
-            tusaktif = 0;
         }
 
         private void textBox85_TextChanged(object sender, EventArgs e)

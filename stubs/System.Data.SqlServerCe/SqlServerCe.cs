@@ -117,6 +117,11 @@ namespace System.Data.SqlServerCe
             return inner.Read();
         }
 
+        public void Close()
+        {
+            inner.Close();
+        }
+
         public object this[int ordinal]
         {
             get

@@ -17,21 +17,22 @@ namespace TERMETH.Tests
                 h.Sql("INSERT INTO kartlar(kartno, kart) VALUES (1111, '1111')");
                 h.Open();
                 DataGridView grid = h.Get<DataGridView>("dataGridView9");
-                foreach (string card in new[] { "2222", "1111", "3333" })
+                foreach (string card in new[] { "2222", "3333" })
                     grid.Rows.Add(card);
 
                 h.Click("button55");
                 Assert.Equal(new object[] { 1111L, 2222L, 3333L }, h.Rows("SELECT kartno FROM kartlar ORDER BY kartno").Select(r => r[0]));
                 Assert.Equal("2222", h.Rows("SELECT kart FROM kartlar WHERE kartno = 2222").Single()[0]);
-                Assert.Equal("1111 NOLU KART SİSTEMDE KAYITLI !!!", h.Messages.Single());
                 Assert.Equal("Yeni kartlar dosyaya eklendi ...", h.Status);
 
                 grid.Rows.Clear();
+                grid.Rows.Add("1111");
                 grid.Rows.Add("4444");
                 grid.Rows.Add();
                 grid.Rows.Add("5555");
                 h.Click("button55");
                 Assert.Equal(new object[] { 1111L, 2222L, 3333L, 4444L }, h.Rows("SELECT kartno FROM kartlar ORDER BY kartno").Select(r => r[0]));
+                Assert.Equal("1111 NOLU KART SİSTEMDE KAYITLI !!!", h.Messages.First());
                 Assert.Equal("SATIRDA HÜCRE BOŞ GEÇİLEMEZ...", h.Messages.Last());
             }
         }

@@ -131,6 +131,13 @@ namespace TERMETH.Tests
                 h.AddTerminalRow("127.0.0.4", 4);
                 h.AddTerminalRow("127.0.0.2", 1);
 
+                // Without both folders nothing starts.
+                h.Get<TextBox>("textBox86").Text = "";
+                h.Click("button47");
+                Assert.Equal("KLASÖR BOŞ GEÇİLEMEZ...", h.Messages.Single());
+                Assert.False(h.Get<System.Windows.Forms.Timer>("timer7").Enabled);
+                h.Get<TextBox>("textBox86").Text = h.Dir + "/months/";
+
                 File.WriteAllText(Path.Combine(Harness.ProgramDir, "gecici.txt"), "");
                 h.Click("button47");
                 Assert.Equal("Son bilgi kaydetme işlemi yarım kalmış (gecici.txt) ...", h.Status);
@@ -145,6 +152,13 @@ namespace TERMETH.Tests
                 Assert.Contains("KAYDEDİLECEK bilgi yok ...", h.Get<ListBox>("listBox4").Items.Cast<string>());
                 Assert.Single(File.ReadAllLines(unticked.RecordsFile));
                 Assert.False(Directory.Exists(Path.Combine(h.Dir, "data")));
+
+                // Terminals found after the list was made are not in it, and the cycle keeps to the list.
+                h.AddTerminalRow("127.0.0.5", 5);
+                h.AddTerminalRow("127.0.0.6", 6);
+                Download(h);
+                Assert.Equal(2, h.Get<DataGridView>("dataGridView7").RowCount - 1);
+                Assert.Contains("KAYDEDİLECEK bilgi yok ...", h.Get<ListBox>("listBox4").Items.Cast<string>());
             }
         }
 
@@ -160,6 +174,14 @@ namespace TERMETH.Tests
                 h.Get<TextBox>("textBox85").Text = h.Dir + "/data/";
                 h.Get<TextBox>("textBox86").Text = h.Dir + "/months/";
                 var list = h.Get<ListBox>("listBox1");
+
+                // With nothing listed, nothing is saved and the terminal keeps its records.
+                h.PickRow(1);
+                h.ShowPageOf("button48");
+                h.Click("button48");
+                Assert.Equal("KAYDEDİLECEK bilgi yok ...", h.Status);
+                Assert.Single(File.ReadAllLines(terminal.RecordsFile));
+
                 list.Items.Add("31-01-2024  08:00  0001234567890  01  01");
                 list.Items.Add("01-02-2024  09:00  0001234567890  01  01");
 

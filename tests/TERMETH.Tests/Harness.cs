@@ -148,6 +148,18 @@ namespace TERMETH.Tests
             Pump(() => true);
         }
 
+        /// <summary>Does the step while a download runs; the download's busy flag must stay set through it.</summary>
+        public void WhileDownloading(Action step)
+        {
+            Get<TextBox>("textBox85").Text = Dir + "/data/";
+            Get<TextBox>("textBox86").Text = Dir + "/months/";
+            Click("button47");
+            Assert.True(Get<System.Windows.Forms.Timer>("timer7").Enabled);
+            step();
+            Assert.Equal(1, Get<int>("tusaktif"));
+            Pump(() => !Get<System.Windows.Forms.Timer>("timer7").Enabled);
+        }
+
         public void AddTerminalRow(string ip, int id)
         {
             Get<DataGridView>("dataGridView1").Rows.Add(ip, id.ToString());

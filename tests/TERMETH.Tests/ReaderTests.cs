@@ -45,6 +45,15 @@ namespace TERMETH.Tests
                 DataGridView grid = h.Get<DataGridView>("dataGridView5");
                 Assert.Equal(3, grid.RowCount);
 
+                // Listing alone over the stored readers 0, 1, 3 and 4 keeps none of the rows it does not list.
+                h.Sql("INSERT INTO reader(" + Columns + ") VALUES (1, 3, 'Arka', 'CIKIS', 5, 3, 1, 0, 2, 1, 1, 1)");
+                h.Sql("INSERT INTO reader(" + Columns + ") VALUES (1, 4, 'Yan', 'CIKIS', 5, 3, 1, 0, 2, 1, 1, 1)");
+                h.PickRow(0);
+                h.Click("button54");
+                h.Pump(() => !h.Get<Timer>("timer12").Enabled);
+                Assert.Equal(4, grid.RowCount);
+                Assert.Equal(new object[] { "2", "2", "0", 0, "0", "0", "0", "0", false, false, false, null, 3 }, Row(grid, 2));
+
                 ScanAndList(h);
 
                 Assert.Equal(1, terminal.ReaderScans);
@@ -55,6 +64,8 @@ namespace TERMETH.Tests
                 Assert.Equal(new object[] { "2", "2", "0", 0, "0", "0", "0", "0", false, false, false, null, 3 }, Row(grid, 2));
 
                 h.Click("button52");
+                Assert.Equal(2, terminal.ReaderScans);
+                h.WhileDownloading(() => { h.Click("button52"); h.Click("button68"); });
                 Assert.Equal(2, terminal.ReaderScans);
                 h.Click("button54");
                 h.Pump(() => !h.Get<Timer>("timer12").Enabled);
@@ -82,7 +93,10 @@ namespace TERMETH.Tests
                 Assert.Equal("6", grid[0, 1].Value.ToString());
                 Assert.Equal(true, grid[8, 1].Value);
 
+                // A new ID refused back to empty leaves the row to be saved under its ID.
                 Edit(h, 1, 1, "Ön kapı");
+                Edit(h, 11, 1, "0");
+                h.Pump(() => h.Get<ToolStripProgressBar>("toolStripProgressBar1").Value == 0);
                 h.Click("button69");
                 Assert.Equal("Okuyucu kaydedildi ...", h.Status);
                 Assert.Equal(new[] { "0 Terminal", "6 Ön kapı" }, h.Rows("SELECT r_id, tanim FROM reader ORDER BY r_id").Select(r => r[0] + " " + r[1]));
@@ -125,12 +139,18 @@ namespace TERMETH.Tests
                 Edit(h, 11, 1, "1");
                 Edit(h, 0, 1, "");
                 Edit(h, 0, 1, "16");
+                Edit(h, 0, 1, "ab");
+                Edit(h, 11, 1, "ab");
+                Edit(h, 11, 1, null);
 
                 Assert.Equal(new[] {
                     "0(sıfır) ID yalnız terminal için kullanılabilir. ",
                     "Terminal için ID 0(sıfır) kullanılabilir. ",
                     "Hatalı giriş yaptınız. Kullanılmış ID numarası vermeyiniz!!! ",
                     "Hatalı giriş yaptınız. Hücre boş olamaz. ",
+                    "Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. ",
+                    "Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. ",
+                    "Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. ",
                     "Hatalı giriş yaptınız. ID 0 - 15 aralığında olmalı. " }, h.Messages);
                 Assert.Null(grid[12, 0].Value);
                 Assert.Null(grid[12, 1].Value);
@@ -151,6 +171,15 @@ namespace TERMETH.Tests
 
                 Assert.Equal("SEÇİLMİŞ SATIR SİLİNECEKTİR", h.Messages.Single());
                 Assert.Equal(new object[] { 0 }, h.Rows("SELECT r_id FROM reader").Select(r => r[0]));
+                Assert.Equal(2, grid.RowCount);
+
+                // The blank new row is not deleted, and a row whose record the database keeps stays.
+                grid.CurrentCell = grid[1, 1];
+                h.Call("dataGridView5_MouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                h.Sql("CREATE TRIGGER keep BEFORE DELETE ON reader BEGIN SELECT RAISE(ABORT, 'kept'); END");
+                grid.CurrentCell = grid[1, 0];
+                h.Call("dataGridView5_MouseDown", grid, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                Assert.Equal("delete reader 25016", h.Messages.Last());
                 Assert.Equal(2, grid.RowCount);
             }
         }

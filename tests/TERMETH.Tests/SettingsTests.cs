@@ -18,6 +18,15 @@ namespace TERMETH.Tests
 
                 Assert.Equal(new byte[] { 2, 0, 2, 4, 1, 3, 0, 7 }, terminal.Serial);
                 Assert.Equal("Seri no  değiştirildi ...", h.Status);
+
+                // Seven digits, as the box's click gives, go out with a leading zero.
+                h.Get<TextBox>("textBox2").Text = "1234567";
+                h.Click("button8");
+                Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, terminal.Serial);
+
+                h.Get<TextBox>("textBox2").Text = "20241307";
+                h.WhileDownloading(() => h.Click("button8"));
+                Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7 }, terminal.Serial);
             }
         }
 
@@ -37,6 +46,8 @@ namespace TERMETH.Tests
                 h.Click("checkBox23");
                 Assert.Equal(0, terminal.AccessFunction);
                 Assert.False(h.Get<CheckBox>("checkBox23").Checked);
+                h.WhileDownloading(() => { h.Click("checkBox23"); h.Click("checkBox24"); });
+                Assert.Equal(new[] { 0, 0 }, new[] { terminal.AccessFunction, terminal.RelayFunction });
             }
         }
 
