@@ -189,6 +189,9 @@ namespace TERMETH
                 {
                     // Deletes the current row, which need not be the row under the mouse pointer.
                     kont = dataGridView5.CurrentRow.Index;
+                    // The blank new-row line has no record and cannot be removed.
+                    if (dataGridView5.Rows[kont].IsNewRow)
+                        return;
                     using (System.Data.SqlServerCe.SqlCeConnection baglanti6 = new System.Data.SqlServerCe.SqlCeConnection(conString))
                     {
                         baglanti6.Open();
@@ -212,10 +215,8 @@ namespace TERMETH
                         }
                         baglanti6.Close();
                     }
-                    // The row leaves the grid only after its record is deleted. The blank new-row
-                    // line has no record and cannot be removed.
-                    if (!dataGridView5.Rows[kont].IsNewRow)
-                        dataGridView5.Rows.RemoveAt(kont);
+                    // The row leaves the grid only after its record is deleted.
+                    dataGridView5.Rows.RemoveAt(kont);
                 }
             }
         }
